@@ -32,7 +32,7 @@ public class EyeVisibility : MonoBehaviour
 		RaycastHit hit;
         
 		m_IsVisible = false; 
-		if (m_GameManager.GetState() == GameManager.State.TitleScreen)
+		if (m_GameManager.GetState() == GameManager.State.PreGame)
 		{
 			m_IsVisible = true;
 		}
