@@ -61,15 +61,13 @@ public class GameManager : MonoBehaviour
     public void TriggerWin()
     {
         m_State = State.GameOver;
-        GameObject.Find("Winlose").GetComponent<Canvas>().enabled = true;
-        GameObject.Find("WinFrame").GetComponent<Animator>().enabled = true;
+        FindObjectOfType<GameUI>().Win();
     }
 
     public void TriggerGameOver()
     {
         m_State = State.GameOver;
-        GameObject.Find("Winlose").GetComponent<Canvas>().enabled = true;
-        GameObject.Find("LoseFrame").GetComponent<Animator>().enabled = true;
+        FindObjectOfType<GameUI>().Lose();
         if (m_TrayController != null)
         {
             m_TrayController.DropTray();

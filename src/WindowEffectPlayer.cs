@@ -103,13 +103,12 @@ public class WindowEffectPlayer : MonoBehaviour
 
 	private Vector3 GetSpawnPosition()
 	{
-		Vector3 position = transform.position;
+		Vector3 position = Vector3.zero;
 		position.y += m_SpawnHeight;
 		// Horizontal offset ranges from -m_MaxLeft to m_MaxRight.
 		position.x += Random.Range(-m_MaxLeft, m_MaxRight);
-		// Rotates the whole world-space point about the world origin, not about this object's
-		// position.
-		return transform.rotation * position;
+		// The offset turns with this object and is added to its position.
+		return transform.position + transform.rotation * position;
 	}
 
 	private void OnDrawGizmos()
