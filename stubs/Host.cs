@@ -56,8 +56,8 @@ namespace StandIn
 
 		public static void Mouse(float a_X, float a_Y) { Input.mousePosition = new Vector3(a_X, a_Y, 0.0f); }
 
-		// Finds an object of the current scene by name, inactive ones too.
-		public static GameObject Find(string a_Name) { return Scene.Objects.FirstOrDefault(o => o.name == a_Name); }
+		// Finds an object of the current scene by name, an active one first, else an inactive one.
+		public static GameObject Find(string a_Name) { return Scene.Objects.Where(o => o.name == a_Name).OrderBy(o => !o.activeInHierarchy).FirstOrDefault(); }
 
 		internal static void Say(string a_Line) { Output.WriteLine(a_Line); }
 	}
