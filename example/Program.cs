@@ -47,9 +47,11 @@ public static class Program
 				break;
 			case "click":
 				Host.Find(name).GetComponent<Button>().onClick.Invoke();
+				Host.Frames(1);
 				break;
 			case "slide":
 				Host.Find(string.Join(" ", words[1..^1])).GetComponent<Slider>().value = float.Parse(words[^1]);
+				Host.Frames(1);
 				break;
 			case "move":
 				Host.Find(string.Join(" ", words[1..^3])).transform.position = new Vector3(float.Parse(words[^3]), float.Parse(words[^2]), float.Parse(words[^1]));

@@ -23,10 +23,10 @@ public static class Scenes
 
 		MenuControl menu = Add<MenuControl>(Make("Menu", Vector3.zero), "music", music.GetComponent<AudioSource>(), "Game", "Game",
 			"MusicVol", Add<Text>(Make("MusicVolText", Vector3.zero)), "SoundVol", Add<Text>(Make("SoundVolText", Vector3.zero)),
-			"QualLevel", Add<Text>(Make("QualityText", Vector3.zero), "text", "Good"));
+			"QualLevel", Add<Text>(Make("QualityText", Vector3.zero), "text", "Fantastic"));
 		Add<Slider>(Make("MusicSlid", Vector3.zero)).onValueChanged.AddListener(a_Value => menu.Music());
 		Add<Slider>(Make("SoundSlid", Vector3.zero)).onValueChanged.AddListener(a_Value => menu.Sound());
-		Slider quality = Add<Slider>(Make("QualitySlid", Vector3.zero), "value", 3.0f);
+		Slider quality = Add<Slider>(Make("QualitySlid", Vector3.zero), "value", 5.0f);
 		quality.onValueChanged.AddListener(a_Value => menu.Quality());
 		Button start = Add<Button>(Make("Start", Vector3.zero));
 		start.onClick.AddListener(menu.StartGame);

@@ -28,7 +28,7 @@ namespace StandIn
 			Input.s_Down.Clear();
 			Input.mousePosition = Vector3.zero;
 			PlayerPrefs.s_Values.Clear();
-			QualitySettings.SetQualityLevel(3);
+			QualitySettings.SetQualityLevel(5);
 			AudioListener.volume = 1.0f;
 			UnityEngine.Random.s_Random = new System.Random(1);
 			Physics.s_Overlaps.Clear();

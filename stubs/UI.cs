@@ -1,5 +1,6 @@
 // Stand-in for Unity's UI (UnityEngine.UI Text, Slider, Button) and UnityEngine.Events: a Text prints its text
-// when it comes into view or changes; a Slider calls its listeners when its value changes; a Button calls them when clicked.
+// when it comes into view or changes; a Slider calls its listeners when its value changes; a Button calls them
+// when clicked.
 using System.Collections.Generic;
 using StandIn;
 

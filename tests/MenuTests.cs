@@ -27,10 +27,10 @@ public class MenuTests : Play
 	[Fact]
 	public void QualitySliderSetsTheLevelAndNamesIt()
 	{
-		Run("slide QualitySlid 5");
+		Run("slide QualitySlid 3");
 
-		Assert.Equal(5, QualitySettings.GetQualityLevel());
-		Assert.Equal("Fantastic", Get<Text>("QualityText").text);
+		Assert.Equal(3, QualitySettings.GetQualityLevel());
+		Assert.Equal("Good", Get<Text>("QualityText").text);
 	}
 
 	[Fact]
