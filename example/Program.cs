@@ -72,14 +72,7 @@ public static class Program
 		Host.Output.WriteLine($"{a_Object.name}: {(a_Object.activeInHierarchy ? "active" : "inactive")}, position {a_Object.transform.position}, rotation {a_Object.transform.rotation}");
 		foreach (Component component in a_Object.GetComponentsInChildren<Component>().Where(c => c.gameObject == a_Object && !(c is Transform)))
 		{
-			var fields = new System.Collections.Generic.List<string>();
-			for (Type type = component.GetType(); type != typeof(Component); type = type.BaseType)
-			{
-				foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
-				{
-					fields.Add(field.Name + "=" + Format(field.GetValue(component)));
-				}
-			}
+			var fields = Host.Fields(component.GetType()).Select(f => f.Name + "=" + Format(f.GetValue(component)));
 			Host.Output.WriteLine("  " + component.GetType().Name + ": " + string.Join(", ", fields));
 		}
 	}

@@ -208,7 +208,7 @@ public static class Scenes
 	}
 
 	// Sets fields or properties by name, private serialized ones too, as a scene file holds them.
-	static void Set(object a_Target, params object[] a_Fields)
+	public static void Set(object a_Target, params object[] a_Fields)
 	{
 		const System.Reflection.BindingFlags k_All = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
 		for (int i = 0; i < a_Fields.Length; i += 2)

@@ -59,6 +59,18 @@ namespace StandIn
 		// Finds an object of the current scene by name, an active one first, else an inactive one.
 		public static GameObject Find(string a_Name) { return Scene.Objects.Where(o => o.name == a_Name).OrderBy(o => !o.activeInHierarchy).FirstOrDefault(); }
 
+		// The fields of a component's own classes, from its type down to Component.
+		public static IEnumerable<FieldInfo> Fields(Type a_Type)
+		{
+			for (Type type = a_Type; type != typeof(Component); type = type.BaseType)
+			{
+				foreach (FieldInfo field in type.GetFields(Scene.k_Members))
+				{
+					yield return field;
+				}
+			}
+		}
+
 		internal static void Say(string a_Line) { Output.WriteLine(a_Line); }
 	}
 
@@ -67,20 +79,8 @@ namespace StandIn
 		internal static readonly List<GameObject> Objects = new List<GameObject>();
 		internal static readonly List<(UnityEngine.Object target, float due)> Destroys = new List<(UnityEngine.Object, float)>();
 		internal static bool Loading;
-		const BindingFlags k_Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		internal const BindingFlags k_Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
-
-		// The fields of a component's own classes, from its type down to Component.
-		internal static IEnumerable<FieldInfo> Fields(Type a_Type)
-		{
-			for (Type type = a_Type; type != typeof(Component); type = type.BaseType)
-			{
-				foreach (FieldInfo field in type.GetFields(k_Members))
-				{
-					yield return field;
-				}
-			}
-		}
 
 		internal static IEnumerable<T> Live<T>() where T : Component
 		{

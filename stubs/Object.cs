@@ -160,7 +160,7 @@ namespace UnityEngine
 		// Copies the fields of the component's own classes; references into the cloned hierarchy are pointed at the copy's parts.
 		internal void CopyFields(Component a_Source, Dictionary<Object, Object> a_Map)
 		{
-			foreach (var field in Scene.Fields(GetType()))
+			foreach (var field in Host.Fields(GetType()))
 			{
 				object value = field.GetValue(a_Source);
 				if (value is Object reference && a_Map.TryGetValue(reference, out Object mapped))

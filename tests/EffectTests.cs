@@ -33,7 +33,7 @@ public class EffectTests : Play
 		var player = Object.FindObjectOfType<AudioEffectPlayer>();
 		Assert.Null(player.PlayEffect("Unknown", Vector3.zero));
 
-		SetField(player, "m_AudioSourcePrefab", null);
+		Scenes.Set(player, "m_AudioSourcePrefab", null);
 		Assert.Null(player.PlayEffect("Clink", Vector3.zero));
 	}
 
@@ -76,7 +76,7 @@ public class EffectTests : Play
 		Assert.Equal("1:00", text.text);
 
 		Run("space", "mouse 889 294");
-		SetField(customer, "m_TimeElapsed", 75.0f);
+		Scenes.Set(customer, "m_TimeElapsed", 75.0f);
 		Run("wait 2");
 
 		Assert.Equal(0.0f, customer.GetTimeScoreFactor());

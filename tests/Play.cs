@@ -40,9 +40,4 @@ public abstract class Play
 	{
 		return (T)a_Target.GetType().GetField(a_Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(a_Target);
 	}
-
-	protected static void SetField(object a_Target, string a_Name, object a_Value)
-	{
-		a_Target.GetType().GetField(a_Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(a_Target, a_Value);
-	}
 }
