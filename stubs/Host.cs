@@ -19,7 +19,6 @@ namespace StandIn
 		// Forgets everything of an earlier run, registers the scenes by build index, loads scene 0 and plays its first frame.
 		public static void Start(params (string name, Action build)[] a_Scenes)
 		{
-			Scene.Unload();
 			Scene.Destroys.Clear();
 			Application.s_Scenes = a_Scenes;
 			Application.s_Quit = false;
