@@ -44,6 +44,11 @@ public class AudioEffectPlayer : MonoBehaviour
 		source.volume = a_Effect.GetVolume();
 		source.pitch = a_Effect.GetPitch();
 		source.clip = a_Effect.GetEffect();
+		if (source.clip == null)
+		{
+			Destroy(audioObject);
+			return null;
+		}
 
 		//Play, and queue to destroy after the clip is done. 
 		source.Play();

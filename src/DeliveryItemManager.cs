@@ -128,7 +128,14 @@ public class DeliveryItemManager : MonoBehaviour
 
             if (!deliveryPointActive)
             {
-                m_GameManager.TriggerWin();
+                if (gameIsWon)
+                {
+                    m_GameManager.TriggerWin();
+                }
+                else
+                {
+                    m_GameManager.TriggerGameOver();
+                }
             }
         }
 	}

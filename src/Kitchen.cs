@@ -33,7 +33,7 @@ public class Kitchen : MonoBehaviour
             }
         }
 
-        if (m_ReturnVisuals != null)
+        if (m_ReturnVisuals != null && m_DeliveryItemManager != null)
         {
             if (m_DeliveryItemManager.GetState() == DeliveryItemManager.State.Returning)
             {

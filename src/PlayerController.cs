@@ -77,9 +77,10 @@ public class PlayerController : MonoBehaviour
                 lSpeed += m_TargetVelocity.z * (m_PlayerSpeed.m_DefaultSpeed - m_PlayerSpeed.m_MinSpeed);
             }
 
-            m_TargetVelocity.z = lSpeed;
+            Vector3 lTargetVelocity = m_TargetVelocity;
+            lTargetVelocity.z = lSpeed;
 
-            Vector3 lAcceleration = m_TargetVelocity - m_CurrentVelocity;
+            Vector3 lAcceleration = lTargetVelocity - m_CurrentVelocity;
 
             if (lAcceleration.x > 0.0f)
             {

@@ -15,7 +15,7 @@ public class WindowEffect : MonoBehaviour
 	[SerializeField]
 	private string m_BreakSound;
 
-	private void Start()
+	private void Awake()
 	{
 		m_AudioEffectPlayer = FindObjectOfType<AudioEffectPlayer>();
 	}

@@ -139,7 +139,7 @@ public class GameTests : Play
 	}
 
 	[Fact]
-	public void LosingAllTheFoodLosesAndServingEveryCustomerWinsWithTheSalaryShown()
+	public void LosingAllTheFoodOrLettingACustomerWaitTooLongLosesAndServingEveryCustomerWinsWithTheSalaryShown()
 	{
 		Run("space");
 		FillTray();
@@ -157,6 +157,11 @@ public class GameTests : Play
 		Assert.True(Get<Animator>("WinFrame").enabled);
 		Assert.True(Get<Canvas>("Winlose").enabled);
 		Assert.Equal("<b>Salary:</b> €" + Manager.m_Score, Get<Text>("ScoreScreenText").text);
+
+		Run("r", "wait 1", "space", "move Player 20 0 0", "wait 3001");
+		Assert.Equal(GameManager.State.GameOver, Manager.GetState());
+		Assert.True(Get<Animator>("LoseFrame").enabled);
+		Assert.False(Get<Animator>("WinFrame").enabled);
 	}
 
 	[Fact]
