@@ -25,10 +25,10 @@ public class ExplodingPeople : MonoBehaviour {
 		float randy = Random.Range(0.5f,0.75f);
 		float randz = Random.Range(-1f,1f);
 		// Random value up to 20000, passed to Play as its start delay.
-		ulong rings = (ulong)(Random.value * 20000);
+		ulong delay = (ulong)(Random.value * 20000);
 		print ("Boom!");
 		rigidbody.AddForce(randx*10000,randy * 50000,randz * 10000);
 		audio.pitch = Random.Range(0.75f,1f);
-		audio.Play(rings);
+		audio.Play(delay);
 	}
 }
