@@ -279,9 +279,9 @@ public class DeliveryItemManager : MonoBehaviour
         m_PlayerController.ResetVel();
 	}
 
-	public void RemoveItem(DeliveryItem t_Item)
+	public void RemoveItem(DeliveryItem a_Item)
 	{
-		m_DeliveryItemList.Remove(t_Item);
+		m_DeliveryItemList.Remove(a_Item);
 	}
 
 	void SpawnItemSet()
@@ -291,9 +291,9 @@ public class DeliveryItemManager : MonoBehaviour
 		newSet.SetActive(true);
 		
 		DeliveryItem[] newItems = newSet.GetComponentsInChildren<DeliveryItem>();
-		for (int i = newItems.Length, j = 0; j < i; j++)
+		for (int i = 0; i < newItems.Length; i++)
 		{
-			m_DeliveryItemList.Add(newItems[j]);
+			m_DeliveryItemList.Add(newItems[i]);
 		}
 		
 		m_DeliverySetCounter ++;
