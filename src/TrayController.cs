@@ -116,33 +116,32 @@ public class TrayController : MonoBehaviour
 	{
 		// Tray controls
 		Vector3 localEulerAngles = m_InputQuaternion.eulerAngles;
-		Vector3 localRotationVelocity = m_Rotation;
-		Vector3 globalVelocity = localEulerAngles - m_Rotation;
+		Vector3 distance = localEulerAngles - m_Rotation;
 
 		// Each axis picks the smallest-magnitude difference among d, d+360 and d-360; for a target
 		// of 350 and a current 10, that gives 340, 700 and -20, so -20.
-		float distanceX0 = localEulerAngles.x - localRotationVelocity.x;
-		float distanceX1 = localEulerAngles.x + 360f - localRotationVelocity.x;
-		float distanceX2 = localEulerAngles.x - localRotationVelocity.x - 360f;
+		float distanceX0 = localEulerAngles.x - m_Rotation.x;
+		float distanceX1 = localEulerAngles.x + 360f - m_Rotation.x;
+		float distanceX2 = localEulerAngles.x - m_Rotation.x - 360f;
 		float minDistanceX = Mathf.Abs(distanceX0) < Mathf.Abs(distanceX1) ? distanceX0 : distanceX1;
-		globalVelocity.x = Mathf.Abs(minDistanceX) < Mathf.Abs(distanceX2) ? minDistanceX : distanceX2;
+		distance.x = Mathf.Abs(minDistanceX) < Mathf.Abs(distanceX2) ? minDistanceX : distanceX2;
 
-		float distanceY0 = localEulerAngles.y - localRotationVelocity.y;
-		float distanceY1 = localEulerAngles.y + 360f - localRotationVelocity.y;
-		float distanceY2 = localEulerAngles.y - localRotationVelocity.y - 360f;
+		float distanceY0 = localEulerAngles.y - m_Rotation.y;
+		float distanceY1 = localEulerAngles.y + 360f - m_Rotation.y;
+		float distanceY2 = localEulerAngles.y - m_Rotation.y - 360f;
 		float minDistanceY = Mathf.Abs(distanceY0) < Mathf.Abs(distanceY1) ? distanceY0 : distanceY1;
-		globalVelocity.y = Mathf.Abs(minDistanceY) < Mathf.Abs(distanceY2) ? minDistanceY : distanceY2;
+		distance.y = Mathf.Abs(minDistanceY) < Mathf.Abs(distanceY2) ? minDistanceY : distanceY2;
 
-		float distanceZ0 = localEulerAngles.z - localRotationVelocity.z;
-		float distanceZ1 = localEulerAngles.z + 360f - localRotationVelocity.z;
-		float distanceZ2 = localEulerAngles.z - localRotationVelocity.z - 360f;
+		float distanceZ0 = localEulerAngles.z - m_Rotation.z;
+		float distanceZ1 = localEulerAngles.z + 360f - m_Rotation.z;
+		float distanceZ2 = localEulerAngles.z - m_Rotation.z - 360f;
 		float minDistanceZ = Mathf.Abs(distanceZ0) < Mathf.Abs(distanceZ1) ? distanceZ0 : distanceZ1;
-		globalVelocity.z = Mathf.Abs(minDistanceZ) < Mathf.Abs(distanceZ2) ? minDistanceZ : distanceZ2;
+		distance.z = Mathf.Abs(minDistanceZ) < Mathf.Abs(distanceZ2) ? minDistanceZ : distanceZ2;
 
 		// Normalizing makes the acceleration constant in size whatever the distance; a zero
 		// difference normalizes to zero and adds nothing.
 		m_RotationVelocity +=
-			globalVelocity.normalized *
+			distance.normalized *
 			m_RotAcceleration *
 			Time.fixedDeltaTime;
 
@@ -153,7 +152,7 @@ public class TrayController : MonoBehaviour
 		m_Rotation += m_RotationVelocity * Time.fixedDeltaTime;
 		// Within 1 degree and slow, snaps exactly onto the target so the tray does not jitter
 		// around it.
-		if(globalVelocity.magnitude < 1f && m_RotationVelocity.magnitude < 0.5f)
+		if(distance.magnitude < 1f && m_RotationVelocity.magnitude < 0.5f)
 		{
 			m_Rotation = localEulerAngles;
 			m_RotationVelocity = Vector3.zero;
