@@ -9,8 +9,7 @@ public static class OVRExtensions
 {
 	public static Matrix4x4 ToMatrix4x4(this Ovr.Matrix4f ovrMat)
 	{
-		Matrix4x4 tempMat;
-		tempMat = new Matrix4x4();
+		Matrix4x4 tempMat = new Matrix4x4();
 		for (int row = 0; row < 4; ++row)
 		{
 			for (int col = 0; col < 4; ++col)
